@@ -32,10 +32,9 @@ namespace StudentBook
 
             // DB_lib has no call that adds a student, so they are added here as the rest of the
             // program would.
-            Execute("INSERT INTO sth_student (学校番号, 担当年度, 学年, クラス, 氏名, 姓, 名, 生年月日, 同窓会出欠) VALUES (?, 2024, 3, 'A', ?, ?, ?, ?, ?)",
-                kita, "山田太郎", "山田", "太郎", "2007-04-05", "出席");
-            Execute("INSERT INTO sth_student (学校番号, 担当年度, 学年, クラス, 氏名, 姓, 名, 生年月日, 同窓会出欠) VALUES (?, 2024, 3, 'A', ?, ?, ?, ?, ?)",
-                kita, "佐藤花子", "佐藤", "花子", "2007-09-30", "欠席");
+            string sql = "INSERT INTO sth_student (学校番号, 担当年度, 学年, クラス, 氏名, 姓, 名, 生年月日, 同窓会出欠) VALUES (?, 2024, 3, 'A', ?, ?, ?, ?, ?)";
+            Execute(sql, kita, "山田太郎", "山田", "太郎", "2007-04-05", "出席");
+            Execute(sql, kita, "佐藤花子", "佐藤", "花子", "2007-09-30", "欠席");
             Console.WriteLine("sub_student_cnt() = " + db.sub_student_cnt());
             Console.WriteLine("sub_student_cnt2(" + kita + ", 2024, 3, \"A\", \"\", today) = " + db.sub_student_cnt2(kita, 2024, 3, "A", "", any));
             Console.WriteLine("sub_student_cnt2(0, 0, 0, \"\", \"\", today, 1, \"出席\") = " + db.sub_student_cnt2(0, 0, 0, "", "", any, 1, "出席"));
@@ -46,7 +45,8 @@ namespace StudentBook
             Console.WriteLine("sub_student_cnt() = " + db.sub_student_cnt());
         }
 
-        static void Execute(string sql, params object[] values)
+        // Runs one statement with its values bound to the "?" marks in order.
+        internal static void Execute(string sql, params object[] values)
         {
             OleDbConnection Conn = new OleDbConnection("Data Source=" + SB_main.UG_DB);
             Conn.Open();

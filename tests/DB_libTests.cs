@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using System.IO;
 using Xunit;
 
@@ -17,7 +16,7 @@ namespace StudentBook
         public DB_libTests()
         {
             SB_main.UG_DB = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
-            Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StudentBook.sql")));
+            Program.Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StudentBook.sql")));
         }
 
         public void Dispose()
@@ -25,27 +24,14 @@ namespace StudentBook
             File.Delete(SB_main.UG_DB);
         }
 
-        static void Execute(string sql, params object[] values)
-        {
-            OleDbConnection Conn = new OleDbConnection("Data Source=" + SB_main.UG_DB);
-            Conn.Open();
-            OleDbCommand OleDbCmd = new OleDbCommand(sql, Conn);
-            foreach (object v in values)
-            {
-                OleDbCmd.Parameters.AddWithValue("?", v);
-            }
-            OleDbCmd.ExecuteNonQuery();
-            Conn.Close();
-        }
-
         // 学校番号 1: 2024 grade 3 class A 山田 (2007-04-05, 出席) and class B 佐藤 (2007-09-30, 欠席);
         // 学校番号 2: 2023 grade 1 class A 山田 (2009-01-10, 出席).
         void AddStudents()
         {
             string sql = "INSERT INTO sth_student (学校番号, 担当年度, 学年, クラス, 氏名, 生年月日, 同窓会出欠) VALUES (?, ?, ?, ?, ?, ?, ?)";
-            Execute(sql, 1, 2024, 3, "A", "山田", "2007-04-05", "出席");
-            Execute(sql, 1, 2024, 3, "B", "佐藤", "2007-09-30", "欠席");
-            Execute(sql, 2, 2023, 1, "A", "山田", "2009-01-10", "出席");
+            Program.Execute(sql, 1, 2024, 3, "A", "山田", "2007-04-05", "出席");
+            Program.Execute(sql, 1, 2024, 3, "B", "佐藤", "2007-09-30", "欠席");
+            Program.Execute(sql, 2, 2023, 1, "A", "山田", "2009-01-10", "出席");
         }
 
         [Fact]
@@ -153,8 +139,8 @@ namespace StudentBook
         [Fact]
         public void StudentGet_FallsBackOnEmptyColumnsAndReturns0OnNoMatch()
         {
-            Execute("INSERT INTO sth_student (学校番号, 氏名) VALUES (?, ?)", 5, "田中");
-            Execute("INSERT INTO sth_student (氏名) VALUES (?)", "鈴木");
+            Program.Execute("INSERT INTO sth_student (学校番号, 氏名) VALUES (?, ?)", 5, "田中");
+            Program.Execute("INSERT INTO sth_student (氏名) VALUES (?)", "鈴木");
             string[] sdata = new string[32];
             Assert.Equal(1, db.sub_student_get(5, 0, 0, "", "", any, ref sdata));
             Assert.Equal(new[] { "5", "0", "", any.ToString("yyyy/MM/dd") }, new[] { sdata[0], sdata[1], sdata[2], sdata[9] });
