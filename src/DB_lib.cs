@@ -239,6 +239,7 @@ namespace StudentBook
             }
             catch (Exception e)
             {
+                Conn.Close();
                 return 0;
             }
             return rt_value;
@@ -369,9 +370,11 @@ namespace StudentBook
                     OleDbCmd.Parameters.AddWithValue("?", p);
                 }
                 OleDbCmd.ExecuteNonQuery();
+                Conn.Close();
             }
             catch (Exception e)
             {
+                Conn.Close();
                 return 0;
             }
             return rt_value;
@@ -441,6 +444,7 @@ namespace StudentBook
                 // by the student queries.
                 if (schname == "ALL")
                 {
+                    Conn.Close();
                     return 0;
                 }
                 else
@@ -465,6 +469,7 @@ namespace StudentBook
             }
             catch (Exception e)
             {
+                Conn.Close();
                 return 0;
             }
             return rt_value;
@@ -486,6 +491,7 @@ namespace StudentBook
                 Conn.Open();
                 if (schname == "")
                 {
+                    Conn.Close();
                     return 0;
                 }
                 else
@@ -501,6 +507,7 @@ namespace StudentBook
             }
             catch (Exception e)
             {
+                Conn.Close();
                 return 0;
             }
             return rt_value;
@@ -526,6 +533,7 @@ namespace StudentBook
                     Conn.Open();
                     if (new_schname == "")
                     {
+                        Conn.Close();
                         return 0;
                     }
                     else
@@ -545,6 +553,7 @@ namespace StudentBook
             }
             catch (Exception e)
             {
+                Conn.Close();
                 return 0;
             }
             return rt_value;
@@ -580,9 +589,11 @@ namespace StudentBook
                     }
                     OleDbCmd = new OleDbCommand(str, Conn);
                     OleDbCmd.ExecuteNonQuery();
+                    Conn.Close();
                 }
                 catch (Exception e)
                 {
+                    Conn.Close();
                     return 0;
                 }
             }

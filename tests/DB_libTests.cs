@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 // SB_main.UG_DB is static, so the tests run one at a time.
@@ -22,6 +24,14 @@ namespace StudentBook
         public void Dispose()
         {
             File.Delete(SB_main.UG_DB);
+        }
+
+        // Whether a connection to the database file was left open: the pool's closed ones are let
+        // go first, then the process's open files are looked through.
+        bool HeldOpen()
+        {
+            SqliteConnection.ClearAllPools();
+            return Directory.GetFiles("/proc/self/fd").Any(f => new FileInfo(f).LinkTarget == SB_main.UG_DB);
         }
 
         // 学校番号 1: 2024 grade 3 class A 山田 (2007-04-05, 出席) and class B 佐藤 (2007-09-30, 欠席);
@@ -80,6 +90,7 @@ namespace StudentBook
             db.sub_school_put("南高校");
             db.sub_school_put("東高校");
             Assert.Equal(1, db.sub_school_delete(2));
+            Assert.False(HeldOpen());
             Assert.Equal(0, db.sub_school_get("南高校"));
             Assert.Equal(2, db.sub_school_delete(0));
             Assert.Equal(0, db.sub_school_cnt(0));
@@ -153,6 +164,7 @@ namespace StudentBook
         {
             AddStudents();
             Assert.Equal(1, db.sub_student_delete(1, 2024, 3, "A", "山田", any));
+            Assert.False(HeldOpen());
             Assert.Equal(1, db.sub_student_delete(0, 0, 0, "", "", new DateTime(2007, 9, 30)));
             Assert.Equal(1, db.sub_student_cnt());
             Assert.Equal(1, db.sub_student_cnt2(2, 0, 0, "", "", any));
@@ -163,8 +175,9 @@ namespace StudentBook
         {
             db.sub_school_put("ALL");
             db.sub_school_put("北高校");
-            Assert.Equal(0, db.sub_school_put(""));
             Assert.Equal(0, db.sub_school_get("ALL"));
+            Assert.False(HeldOpen());
+            Assert.Equal(0, db.sub_school_put(""));
             Assert.Equal(0, db.sub_school_get("南高校"));
             Assert.Equal(0, db.sub_school_update("南高校", "西高校"));
             Assert.Equal(0, db.sub_school_update("ALL", "西高校"));
