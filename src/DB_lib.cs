@@ -29,8 +29,7 @@ namespace StudentBook
             // so 2001-04-05 becomes #2001/04/05#, which is written straight into the SQL.
             string t_key = b.ToString("#yyyy/MM/dd#");
 
-            DateTime nTime = DateTime.Today;
-            string now_date = nTime.ToString("yyyy/MM/dd");
+            string now_date = DateTime.Today.ToString("yyyy/MM/dd");
 
             string str;
             List<string> prm = new List<string>();
@@ -266,8 +265,7 @@ namespace StudentBook
             string s_key = b.ToString("yyyy/MM/dd");
             string t_key = b.ToString("#yyyy/MM/dd#");
 
-            DateTime nTime = DateTime.Today;
-            string now_date = nTime.ToString("yyyy/MM/dd");
+            string now_date = DateTime.Today.ToString("yyyy/MM/dd");
 
             string str;
             List<string> prm = new List<string>();
@@ -646,8 +644,7 @@ namespace StudentBook
             string s_key = b.ToString("yyyy/MM/dd");
             string t_key = b.ToString("#yyyy/MM/dd#");
 
-            DateTime nTime = DateTime.Today;
-            string now_date = nTime.ToString("yyyy/MM/dd");
+            string now_date = DateTime.Today.ToString("yyyy/MM/dd");
 
             string str;
             List<string> prm = new List<string>();
@@ -772,8 +769,7 @@ namespace StudentBook
             string s_key = b.ToString("yyyy/MM/dd");
             string t_key = b.ToString("#yyyy/MM/dd#");
 
-            DateTime nTime = DateTime.Today;
-            string now_date = nTime.ToString("yyyy/MM/dd");
+            string now_date = DateTime.Today.ToString("yyyy/MM/dd");
 
             string str;
             List<string> prm = new List<string>();
