@@ -175,7 +175,7 @@ namespace StudentBook
                 OleDbDR.Read();
                 try
                 {
-                    for (int i = 0; i < 32; i++)
+                    for (int i = 0; i < STUDENT_TYPE.Length; i++)
                     {
                         // Column 0 has no fallback, so a missing school number ends the whole read
                         // with 0. Other integer columns fall back to "0".
